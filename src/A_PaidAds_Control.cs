@@ -34,7 +34,7 @@ public class A_PaidAds_Control : MonoBehaviour
     {
         BtnPaidScale(paidBtn);
 
-        if(GlobalVariable.paidAds_FromPage == PaidAds_PageType.PaidIcon)
+        if(GlobalVariable.paidAds_FromPage == GlobalVariable.PaidAds_FromPage.PaidIcon)
         {
             backSceneName = "Home";
         }

@@ -21,11 +21,16 @@ public class CreateSceneDataControl : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
-        
+        if (!string.IsNullOrEmpty(levelName))
+        {
+            InitSceneFromEditor();
+        }
     }
 
     void InitSceneFromEditor()
     {
+        configData = System.IO.File.ReadAllText(Application.dataPath + "/GameApp/CreateNetDataConfigs/" + levelName + ".json");
+        InitScene();
     }
 
     public void InitSceneFromNetData(string level_Data)

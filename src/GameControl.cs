@@ -29,6 +29,7 @@ public class GameControl : MonoBehaviour {
 		{
 			Invoke("PlayGuiderSound", 1.5f);
 		}
+		InvokeRepeating("TimeCountAdd", 1f, 1f);
 	}
 	
 	// Update is called once per frame

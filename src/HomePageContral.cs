@@ -90,6 +90,7 @@ public class HomePageContral : MonoBehaviour {
 	}
 
 	void RemoveAdsClick(){
+		GlobalVariable.paidAds_FromPage=GlobalVariable.PaidAds_FromPage.PaidIcon;
 		GameUtility.GoToSceneName_NotAddSuffix("A_PaidAds");
 	}
 

@@ -21,7 +21,7 @@ public class LevelBtnControl : MonoBehaviour {
 	}
 
 	void GoToLevel () {	
-		GlobalVariable.levelId=levelIdx;
+		GlobalVariable.current_levelId=levelIdx;
 		GameUtility.GoToSceneName(levelName);
 	}
 }

@@ -21,7 +21,7 @@ public class LevelNet1_GameControl : MonoBehaviour {
     int timeCount = 0;
 	// Use this for initialization
 	void Start () {
-
+		InvokeRepeating("TimeCountAdd", 1f, 1f);
 	}
 
     void ChangeTK2dSpriteImage(GameObject targetObj, string imageName)
