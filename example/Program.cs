@@ -1,5 +1,6 @@
 // The start: registers the scenes, loads "Splash" and runs frames on the simulated clock while it
-// reads typed commands. The first argument, when given, is the persistent-data folder.
+// reads typed commands. Options: --data FOLDER (the persistent-data folder), --scene NAME (a scene
+// to start at instead of Splash).
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;
@@ -12,11 +13,12 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		Application.persistentDataPath = args.Length > 0 ? args[0] : System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "spot-the-pairs");
+		int data = Array.IndexOf(args, "--data"), scene = Array.IndexOf(args, "--scene");
+		Application.persistentDataPath = data >= 0 ? args[data + 1] : System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "spot-the-pairs");
 		Console.WriteLine("persistent data: " + Application.persistentDataPath);
 		Scenes.Register();
 		Debug.Log("[scene manager] " + GameEnvironment.Instance.SceneManager.ConfigurationName);
-		Application.LoadLevel("Splash");
+		Application.LoadLevel(scene >= 0 ? args[scene + 1] : "Splash");
 		Engine.Frame();
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		Thread reader = new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true };
