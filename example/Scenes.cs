@@ -272,6 +272,7 @@ public static class Scenes
 		load.loadingProgressText = Text("Percent", "0%", load.netLoadingObjects, 0f, -0.5f);
 		load.centerTS = center.transform;
 		load.camera = camera.GetComponent<Camera>();
+		load.downloadDataUrl = string.Empty;
 		CreateSceneDataControl create = Obj("CreateSceneData").AddComponent<CreateSceneDataControl>();
 		create.quan_Prefab = SpotPrefab(Particle());
 		create.middleCenter = center;

@@ -64,8 +64,8 @@ namespace Holoville.HOTween
 			bool ended = loops >= 0 && elapsed >= duration;
 			float t = ended ? 1f : elapsed / duration;
 			if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1f - t;
-			apply(Eased(t), loopType == LoopType.Incremental ? loop : 0);
-			if (ended && onComplete != null) onComplete();
+			Engine.Guard(() => apply(Eased(t), loopType == LoopType.Incremental ? loop : 0));
+			if (ended && onComplete != null) Engine.Guard(onComplete);
 			return !ended;
 		}
 

@@ -45,6 +45,17 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>A script's exception is logged and the frame goes on, as in the engine.</summary>
+		internal static void Guard(Action action)
+		{
+			try { action(); }
+			catch (Exception e)
+			{
+				Exception inner = e is TargetInvocationException t ? t.InnerException : e;
+				Debug.LogError(inner.GetType().Name + ": " + inner.Message);
+			}
+		}
+
 		internal static void Schedule(MonoBehaviour owner, string method, float delay, float repeat)
 		{
 			invokes.Add(new Invocation { owner = owner, method = method, due = time + delay, repeat = repeat });
@@ -85,7 +96,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.Where(i => i.due <= time + 0.0001f).OrderBy(i => i.due).ToList())
 			{
 				if (!invokes.Contains(i)) continue;
-				if (i.action != null) { invokes.Remove(i); i.action(); continue; }
+				if (i.action != null) { invokes.Remove(i); Guard(i.action); continue; }
 				if (!i.owner) { invokes.Remove(i); continue; }
 				if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
 				i.owner.Call(i.method);

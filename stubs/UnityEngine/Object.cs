@@ -72,7 +72,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool activeSelf = true;
+		public bool activeSelf { get; internal set; } = true;
 		internal bool isAsset;
 		internal bool keepOnLoad;
 		public Transform transform;
@@ -131,8 +131,10 @@ namespace UnityEngine
 				if (m == null || c.destroyed) continue;
 				ParameterInfo[] p = m.GetParameters();
 				object[] args = p.Length == 0 ? null : new[] { value is string s && p[0].ParameterType != typeof(string) ? Convert.ChangeType(s, p[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : value };
-				object result = m.Invoke(c, args);
-				if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+				Engine.Guard(() =>
+				{
+					if (m.Invoke(c, args) is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+				});
 			}
 		}
 
@@ -287,7 +289,7 @@ namespace UnityEngine
 		internal void Call(string method)
 		{
 			MethodInfo m = Engine.Method(GetType(), method);
-			if (m != null && m.GetParameters().Length == 0 && !destroyed) m.Invoke(this, null);
+			if (m != null && m.GetParameters().Length == 0 && !destroyed) Engine.Guard(() => m.Invoke(this, null));
 		}
 
 		public void Invoke(string methodName, float time) { Engine.Schedule(this, methodName, time, -1f); }
@@ -336,7 +338,10 @@ namespace UnityEngine
 			{
 				if (!owner || !owner.gameObject.activeInHierarchy) break;
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext()) { stack.Pop(); continue; }
+				bool more = false, failed = true;
+				Engine.Guard(() => { more = top.MoveNext(); failed = false; });
+				if (failed) break;
+				if (!more) { stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator inner) { stack.Push(inner); continue; }
 				wakeAt = y is WaitForSeconds w ? Engine.time + w.seconds : Engine.time;
