@@ -91,6 +91,8 @@ public static class Program
 		string line = new string(' ', depth * 2) + go.name + " " + go.transform.position;
 		tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
 		if (sprite) line += " sprite=" + sprite.spriteName + " alpha=" + sprite.color.a.ToString("0.##");
+		tk2dSpriteFromTexture picture = go.GetComponent<tk2dSpriteFromTexture>();
+		if (picture && picture.texture) line += " texture=" + picture.texture.width + "x" + picture.texture.height;
 		tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
 		if (text) line += " text=\"" + text.text + "\"";
 		AudioSource audio = go.GetComponent<AudioSource>();
