@@ -31,15 +31,8 @@ public static class Program
 				catch (Exception e) { Console.WriteLine("[exception] " + e.GetBaseException().Message); }
 			}
 			else if (lines.IsCompleted) break;
-			Step(Engine.Frame);
+			Engine.Frame();
 		}
-	}
-
-	/// <summary>An exception in a script is logged and the frame goes on, as in the engine.</summary>
-	static void Step(Action action)
-	{
-		try { action(); }
-		catch (Exception e) { Console.WriteLine("[exception] " + e.GetBaseException()); }
 	}
 
 	static void Run(string[] c)
@@ -53,8 +46,7 @@ public static class Program
 				target.SendMessage(c[2], c.Length > 3 ? string.Join(" ", c.Skip(3)) : null);
 				break;
 			case "wait":
-				float end = Engine.time + float.Parse(c[1], CultureInfo.InvariantCulture);
-				while (Engine.time < end - 0.0001f) Step(Engine.Frame);
+				Engine.Wait(float.Parse(c[1], CultureInfo.InvariantCulture));
 				break;
 			case "mouse":
 				Input.mousePosition = new Vector3(float.Parse(c[1]), float.Parse(c[2]), 0f);

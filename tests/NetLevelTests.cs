@@ -84,6 +84,20 @@ public class NetLevelTests : GameTest
 	}
 
 	[Fact]
+	public void AFailedDownloadIsNotCachedAndBuildsNoSpots()
+	{
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			server.files["www.baidu.com/"] = new byte[0];
+			StartNetLevel("levelA_7", 7);
+			Wait(0.2f);
+		}
+		Assert.True(Logged("WWW download had an error:404 Not Found"));
+		Assert.False(Caching.IsVersionCached("http://levels.example/levels/levela_7.1", 1));
+		Assert.Null(Find("quan1L"));
+	}
+
+	[Fact]
 	public void AZeroCrcLoadsNothingButHidesTheBar()
 	{
 		using (LoopbackServer server = new LoopbackServer())

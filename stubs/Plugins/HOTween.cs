@@ -17,13 +17,13 @@ namespace Holoville.HOTween.Core
 
 namespace Holoville.HOTween
 {
-	public enum EaseType { Linear, EaseInOutBack, EaseOutBack, EaseInBack, EaseInOutQuad, EaseOutQuad, EaseInQuad }
+	public enum EaseType { Linear, EaseInOutBack, EaseOutBack }
 	public enum LoopType { Restart, Yoyo, Incremental }
 
 	public class TweenParms
 	{
 		internal List<Tuple<string, object, bool>> props = new List<Tuple<string, object, bool>>();
-		internal EaseType ease = EaseType.EaseOutQuad;
+		internal EaseType ease = EaseType.Linear;
 		internal int loops = 1;
 		internal LoopType loopType = LoopType.Restart;
 		internal TweenDelegate.TweenCallback onComplete;
@@ -75,15 +75,11 @@ namespace Holoville.HOTween
 			switch (ease)
 			{
 				case EaseType.EaseOutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
-				case EaseType.EaseInBack: return t * t * ((s + 1f) * t - s);
 				case EaseType.EaseInOutBack:
 					const float s2 = s * 1.525f;
 					if (t < 0.5f) return 2f * t * 2f * t * ((s2 + 1f) * 2f * t - s2) / 2f;
 					float u = 2f * t - 2f;
 					return (u * u * ((s2 + 1f) * u + s2) + 2f) / 2f;
-				case EaseType.EaseInQuad: return t * t;
-				case EaseType.EaseOutQuad: return t * (2f - t);
-				case EaseType.EaseInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
 				default: return t;
 			}
 		}

@@ -19,7 +19,7 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public enum TextureFormat { RGBA32, ARGB32, RGB24 }
+	public enum TextureFormat { RGBA32 }
 
 	/// <summary>Keeps the image bytes; the size is read from a PNG header.</summary>
 	public class Texture2D : Object

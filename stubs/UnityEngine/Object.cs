@@ -23,8 +23,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Instantiate(original, Vector3.zero, Quaternion.identity); }
-
 		/// <summary>Clones the whole hierarchy; references inside it are pointed at the clones.</summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
@@ -76,8 +74,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal bool keepOnLoad;
 		public Transform transform;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -202,9 +198,6 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children) Collect(child.gameObject, found);
 		}
 
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value = null) { gameObject.BroadcastMessage(methodName, value); }
-
 		internal Component Copy()
 		{
 			Component c = (Component)MemberwiseClone();
@@ -295,7 +288,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { Engine.Schedule(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Schedule(this, methodName, time, repeatRate); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
