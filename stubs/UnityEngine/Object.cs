@@ -212,9 +212,8 @@ namespace UnityEngine
 			for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.Name == "gameObject") continue;
 					object v = f.GetValue(this);
-					if (v is Array array && !(v is string) && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+					if (v is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
 					{
 						Array copy = (Array)array.Clone();
 						for (int i = 0; i < copy.Length; i++)
