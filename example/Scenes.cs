@@ -117,14 +117,14 @@ public static class Scenes
 	static void Home()
 	{
 		AppConfig();
-		Obj("OurAdsRef", null, 0f, -3.2f);
+		GameObject adsRef = Obj("OurAdsRef", null, 0f, -3.2f);
 		GameObject banner = Obj("OurAdsItem");
 		banner.AddComponent<tk2dSprite>();
 		banner.AddComponent<tk2dSpriteFromTexture>();
 		banner.AddComponent<OurAdsPageItem>();
 		OurAdsData ads = Obj("OurAds").AddComponent<OurAdsData>();
 		ads.ourAdsPageItemPrefab = Engine.Prefab(banner);
-		ads.targetPositon = GameObject.Find("OurAdsRef").transform;
+		ads.targetPositon = adsRef.transform;
 		HomePageContral home = Obj("HomeControl").AddComponent<HomePageContral>();
 		home.title = Sprite("Title", "title", null, 0f, 2.5f);
 		home.person1 = Sprite("Person", "person", null, -3f, 0f);
