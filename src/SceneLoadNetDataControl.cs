@@ -105,6 +105,7 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 		string bundleUrl = "file://" + System.IO.Path.Combine(Application.streamingAssetsPath,filename);
 		using (WWW WWWLocal = WWW.LoadFromCacheOrDownload(bundleUrl, iVersion))
 		{
+			yield return WWWLocal;
 			if(WWWLocal.error != null){
 				Debug.Log("local bundle not found1: " + bundleUrl);
 				hasLocalBundle = false;
@@ -209,6 +210,7 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 					string bundleUrl = "file://" + System.IO.Path.Combine(Application.streamingAssetsPath,filename);
 					using (WWW WWWLocal = WWW.LoadFromCacheOrDownload(bundleUrl, iVersion))
 					{
+						yield return WWWLocal;
 						AssetBundle localbundle = WWWLocal.assetBundle;
 						CreateScenesObjects(localbundle);
 						if(localbundle)

@@ -136,8 +136,9 @@ namespace UnityEngine
 		public static bool IsVersionCached(string url, int version) { return System.IO.File.Exists(File(url, version)); }
 	}
 
-	/// <summary>A download that moves on by one chunk each time isDone is asked, once a frame.</summary>
-	public class WWW : IDisposable
+	/// <summary>A load that moves on by one step each time isDone is asked, once a frame (a cached or local file in
+	/// one step, a download a chunk a step); a coroutine that yields it waits until it is done.</summary>
+	public class WWW : IDisposable, System.Collections.IEnumerator
 	{
 		public string error;
 		public float progress;
@@ -155,13 +156,6 @@ namespace UnityEngine
 		{
 			this.url = url;
 			cacheFile = Caching.File(url, version);
-			if (System.IO.File.Exists(cacheFile)) Finish(System.IO.File.ReadAllBytes(cacheFile));
-			else if (url.StartsWith("file://"))
-			{
-				string path = url.Substring("file://".Length);
-				if (System.IO.File.Exists(path)) Finish(System.IO.File.ReadAllBytes(path));
-				else Fail("Couldn't open file " + path);
-			}
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, version); }
@@ -176,12 +170,24 @@ namespace UnityEngine
 			}
 		}
 
+		public bool MoveNext() { return !isDone; }
+		public object Current { get { return null; } }
+		public void Reset() { }
+
 		void Advance()
 		{
 			try
 			{
 				if (stream == null)
 				{
+					if (System.IO.File.Exists(cacheFile)) { Finish(System.IO.File.ReadAllBytes(cacheFile)); return; }
+					if (url.StartsWith("file://"))
+					{
+						string path = url.Substring("file://".Length);
+						if (System.IO.File.Exists(path)) Finish(System.IO.File.ReadAllBytes(path));
+						else Fail("Couldn't open file " + path);
+						return;
+					}
 					client = Web.Client();
 					HttpResponseMessage response = client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead).GetAwaiter().GetResult();
 					if (!response.IsSuccessStatusCode) { Fail((int)response.StatusCode + " " + response.ReasonPhrase); return; }
