@@ -16,7 +16,7 @@ public class EditorReadDataSaveFile : MonoBehaviour {
 	
 	/// <summary>
 	/// Objects are looked up by the name "quan1".."quanN", so scene objects must be named that way.
-	/// A missing one is skipped, which can leave a trailing comma before the closing bracket.
+	/// A missing one is skipped.
 	/// </summary>
 	void ReadGameData()  
 	{  
@@ -26,6 +26,8 @@ public class EditorReadDataSaveFile : MonoBehaviour {
 		   s.AppendFormat("\"group1_count\":\"{0}\"",needFindCount.ToString());
 		   s.Append(",\n");
 		   s.Append("\"group1\":\n[\n");
+		   int lastFound=needFindCount;
+		   while(lastFound>0 && !GameObject.Find("quan"+lastFound.ToString()))lastFound--;
 		   for(int i=1;i<=needFindCount;i++)
 		   {
 				GameObject quan=GameObject.Find("quan"+i.ToString());
@@ -34,7 +36,7 @@ public class EditorReadDataSaveFile : MonoBehaviour {
 				Transform partsObj = quan.transform;		
 				s.AppendFormat("\"quan{0}\"",i.ToString());	
 				
-				if(i!=needFindCount)s.Append(",\n");//not last element
+				if(i!=lastFound)s.Append(",\n");//not last element
 			}
 		   }
 			
@@ -58,33 +60,32 @@ public class EditorReadDataSaveFile : MonoBehaviour {
 				s.AppendFormat("\"{0}\",",quan.transform.position.x.ToString());
                 s.AppendFormat("\"{0}\",",quan.transform.position.y.ToString());
                 s.AppendFormat("\"{0}\"]",quan.transform.position.z.ToString());
-				s.Append(",\n");
+				s.Append(quan.transform.childCount>0 ? ",\n" : "\n");
 				for(int j=0;j<quan.transform.childCount;j++)
 				{	GameObject child = quan.transform.GetChild(j).gameObject;
 					s.AppendFormat("\"{0}\": [",child.name);	
 					s.AppendFormat("\"{0}\",",child.transform.position.x.ToString());
                     s.AppendFormat("\"{0}\",",child.transform.position.y.ToString());
-                    s.AppendFormat("\"{0}\"],\n",child.transform.position.z.ToString());
+                    s.AppendFormat("\"{0}\"]",child.transform.position.z.ToString());
                     // A child without a BoxCollider gets only its position entry. The child's own
                     // name becomes the key, so two children with the same name give duplicate
                     // keys.
                     BoxCollider boxCollider=child.GetComponent<BoxCollider>();
                     if(boxCollider)
                     {
-                        s.AppendFormat("\"Box_{0}\": [",child.name);	
+                        s.AppendFormat(",\n\"Box_{0}\": [",child.name);	
                         s.AppendFormat("\"{0}\",",boxCollider.size.x.ToString());
                         s.AppendFormat("\"{0}\",",boxCollider.size.y.ToString());
                         s.AppendFormat("\"{0}\"]",boxCollider.size.z.ToString());	
                     }
-                    // A comma is added only between children. Because the Box entry comes after
-                    // the position entry on the same child, the comma on that line separates the
-                    // two entries.
+                    // A comma is added only between children; the Box entry writes its own comma
+                    // after the position entry on the same child.
                     if(j != quan.transform.childCount-1)s.Append(",");
                     
                     s.Append("\n");				
 				}
 				s.Append("}");
-				if(i!=needFindCount)s.Append(",");//not last element
+				if(i!=lastFound)s.Append(",");//not last element
 				s.Append("\n");
 			}
 		   }

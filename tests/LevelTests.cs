@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -154,6 +155,24 @@ public class LevelTests : GameTest
 		Wait(0.6f);
 		Assert.Equal(spots, names.Select(n => Find(n).transform.position.ToString() + Find(n).GetComponent<BoxCollider>().size).ToArray());
 		Assert.Equal(1f, Alpha("quan3R"));
+	}
+
+	[Fact]
+	public void EditorWritesValidJsonWithoutTheLastSpotAndForPartsWithoutChildrenOrCollider()
+	{
+		Application.dataPath = dataFolder;
+		Directory.CreateDirectory(Path.Combine(dataFolder, "GameApp/CreateNetDataConfigs"));
+		Load("Level_Editor");
+		Object.FindObjectOfType<EditorReadOrWrite>().needFindCount = 5;
+		new GameObject("quan4");
+		new GameObject("Mark").transform.parent = Find("quan1").transform;
+		Wait(0.6f);
+		using (JsonDocument json = JsonDocument.Parse(File.ReadAllText(Path.Combine(dataFolder, "GameApp/CreateNetDataConfigs/levelA_5.json"))))
+		{
+			Assert.Equal(new[] { "quan1", "quan2", "quan3", "quan4" }, json.RootElement.GetProperty("group1").EnumerateArray().Select(e => e.GetString()));
+			Assert.Equal(new[] { "Pos", "quan1L", "Box_quan1L", "quan1R", "Box_quan1R", "Mark" }, json.RootElement.GetProperty("parts1").GetProperty("quan1").EnumerateObject().Select(p => p.Name));
+			Assert.Equal(new[] { "Pos" }, json.RootElement.GetProperty("parts1").GetProperty("quan4").EnumerateObject().Select(p => p.Name));
+		}
 	}
 
 	[Fact]
