@@ -23,12 +23,11 @@ public class AppConfigDataControl : MonoBehaviour
           
 			LoadAppConfig loadAppConfigScript= clone.GetComponent<LoadAppConfig>();
 			loadAppConfigScript.WebDataInit();
+			DontDestroyOnLoad(clone);
         }
         else
         {
         }
-
-        DontDestroyOnLoad(clone);
 	}
 	
 }

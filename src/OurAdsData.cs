@@ -68,6 +68,7 @@ public class OurAdsData : MonoBehaviour
 			}
 		
 			ourAdsPageItemScript.InitMoveInScreen();
+			DontDestroyOnLoad(clone);
 			
 		}else{
 			Debug.Log("myData:" + myData);
@@ -114,9 +115,6 @@ public class OurAdsData : MonoBehaviour
 			
 			
 		}
-        // On the reuse path clone was never assigned in this instance, so DontDestroyOnLoad
-        // receives null.
-        DontDestroyOnLoad(clone);
 	}
 	
 	string GetIsIpadStr()

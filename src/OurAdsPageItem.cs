@@ -92,7 +92,7 @@ public class OurAdsPageItem : MonoBehaviour
 		
 		yield return r.Send();
 		
-		if (r.exception == null) 
+		if (r.exception == null && r.response.status == 200) 
 		{
 			Debug.Log(r.response.status);
 			
