@@ -47,7 +47,7 @@ public class LoadAppConfig : MonoBehaviour
 		Debug.Log("LoadAppConfigData: " + appConfigDataUrl);
 
 			// Reads the most recently saved config, or the bundled one when none is stored.
-			string local_NewConfigData = configData = GetLocal_NewConfigData();
+			configData = GetLocal_NewConfigData();
 
 			Debug.Log("load app config www fail, GetLocal_NewConfigData:" + configData);
 
@@ -239,11 +239,7 @@ public class LoadAppConfig : MonoBehaviour
 	private string GetLocalInitLevelData(string filename, int version)
 	{
 
-		string input = string.Empty;
-
-		string localInitLevelData =  string.Empty;
-
-			localInitLevelData = Resources.Load("levelsInitData_" + version.ToString()).ToString();
+		string localInitLevelData = Resources.Load("levelsInitData_" + version.ToString()).ToString();
 			Debug.Log("== GetLocalInitLevelData (" + version.ToString() + "): " + localInitLevelData);
 		
            

@@ -50,8 +50,7 @@ public class OurAdsPageItem : MonoBehaviour
 	void LoadLocalData()
 	{
 		Debug.Log("LoadLocalData");
-		string fileName = string.Empty;
-		fileName = picUrl.Substring(picUrl.LastIndexOf( '/' ) + 1);
+		string fileName = picUrl.Substring(picUrl.LastIndexOf( '/' ) + 1);
 		destFile = GameUtility.GetSaveFilePath() + "/" + fileName;
 		
 		
@@ -84,8 +83,7 @@ public class OurAdsPageItem : MonoBehaviour
 	IEnumerator LoadWebData()
 	{
 		Debug.Log("LoadWebData");
-		string fileName = string.Empty;
-		fileName = picUrl.Substring(picUrl.LastIndexOf( '/' ) + 1);
+		string fileName = picUrl.Substring(picUrl.LastIndexOf( '/' ) + 1);
 		destFile = GameUtility.GetSaveFilePath() + "/" + fileName;
 		
 		HTTP.Request r = new HTTP.Request("GET", picUrl); 

@@ -33,9 +33,6 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 		// level_version and downloadDataUrl.
 		ReadLevelDetailData();
 
-		int iVersion = 0;
-		int.TryParse(level_version, out iVersion);
-
 		StartCoroutine(DownloadAndCache1());
 	}
 	/// <summary>
@@ -45,7 +42,7 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 	/// </summary>
 	void ReadLevelDetailData()
 	{
-		LoadAppConfig loadAppConfig = FindObjectOfType<LoadAppConfig>() as LoadAppConfig;
+		LoadAppConfig loadAppConfig = FindObjectOfType<LoadAppConfig>();
 		if(loadAppConfig)
 		{
 			string levelsInitDataString = loadAppConfig.GetInitLevelData();
@@ -247,13 +244,11 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 
 		try {
 			assetPath = "Assets/GameApp/"+assetPath;
-			string dirName = string.Empty;
+			string assetName = Path.GetFileNameWithoutExtension(assetPath);
 			
-			dirName = Path.GetFileNameWithoutExtension(assetPath);
-			
-			o = assetBundle.LoadAsset(dirName) as GameObject;
+			o = assetBundle.LoadAsset(assetName) as GameObject;
 			if (o == null) {
-				Debug.LogError("Asset not found at AssetBundle: " + dirName);
+				Debug.LogError("Asset not found at AssetBundle: " + assetName);
 			}
 		} catch {
 		}
@@ -269,13 +264,11 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 		TextAsset o = null;
 		
 		assetPath = "Assets/GameApp/"+ assetPath;
-		string dirName = string.Empty;
+		string assetName = Path.GetFileNameWithoutExtension(assetPath);
 		
-		dirName = Path.GetFileNameWithoutExtension(assetPath);
-		
-		o = assetBundle.LoadAsset(dirName) as TextAsset;
+		o = assetBundle.LoadAsset(assetName) as TextAsset;
 		if (o == null) {
-			Debug.Log("Asset not found at AssetBundle: " + dirName);
+			Debug.Log("Asset not found at AssetBundle: " + assetName);
 		}
 		
 		return o.ToString();
