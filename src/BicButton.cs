@@ -20,7 +20,7 @@ public class BicButton : MonoBehaviour {
 
     GameControl gameControl;
 
-    Vector3 vt;
+    Vector3 starTargetPos;
 	// Use this for initialization
 	void Start () {
         gameControl = GameObject.Find("GameControl").GetComponent<GameControl>();
@@ -29,7 +29,7 @@ public class BicButton : MonoBehaviour {
 
     void CreateParticle()
     {
-        GameObject.Instantiate(particlePrefb, vt, this.transform.rotation);
+        GameObject.Instantiate(particlePrefb, starTargetPos, this.transform.rotation);
     }
 
     /// <summary>
@@ -62,10 +62,10 @@ public class BicButton : MonoBehaviour {
 		GameUtility.SetTK2dSpriteSortingOrder(starObj,30);
 
         // count must stay below starsPos.Length or this index throws.
-        vt = gameControl.starsPos[gameControl.count].position;
+        starTargetPos = gameControl.starsPos[gameControl.count].position;
 
 		TweenParms tp = new TweenParms();
-        tp.Prop("position", vt);
+        tp.Prop("position", starTargetPos);
         tp.Prop("localScale", new Vector3(0.8f,0.8f,0.8f));
         tp.AutoKill(true);
         tp.Ease(EaseType.Linear);

@@ -19,7 +19,7 @@ public class BicButtonForNet : MonoBehaviour {
 
     LevelNet1_GameControl gameControl;
 
-    Vector3 vt;
+    Vector3 starTargetPos;
 	// Use this for initialization
 	void Start () {
         gameControl = FindObjectOfType<LevelNet1_GameControl>();
@@ -29,7 +29,7 @@ public class BicButtonForNet : MonoBehaviour {
 
     void CreateParticle()
     {
-        GameObject.Instantiate(particlePrefb, vt, this.transform.rotation);
+        GameObject.Instantiate(particlePrefb, starTargetPos, this.transform.rotation);
     }
 
 	/// <summary>
@@ -63,11 +63,11 @@ public class BicButtonForNet : MonoBehaviour {
 
         // count is read before CheckGameEnd increments it, so it selects the next unused slot in
         // the tally array built by InitData.
-        vt = gameControl.starsPos[gameControl.count].position;
+        starTargetPos = gameControl.starsPos[gameControl.count].position;
 
         TweenParms tp = new TweenParms();
         // Unlike BicButton, the scale is not tweened, so the star keeps its size.
-        tp.Prop("position", vt);
+        tp.Prop("position", starTargetPos);
         tp.AutoKill(true);
         tp.Ease(EaseType.Linear);
         tp.Loops(1, LoopType.Yoyo);

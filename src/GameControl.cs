@@ -45,10 +45,10 @@ public class GameControl : MonoBehaviour {
 
 	void PlayGuiderSound()
 	{
-		AudioClip _staLevel = (AudioClip)Resources.Load("Sounds/MA/gameStart");
-		if(_staLevel)
+		AudioClip gameStartSound = (AudioClip)Resources.Load("Sounds/MA/gameStart");
+		if(gameStartSound)
 		{
-            SoundManager.PlaySFX(_staLevel, false, 0f, float.MaxValue, float.MaxValue, new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+            SoundManager.PlaySFX(gameStartSound, false, 0f, float.MaxValue, float.MaxValue, new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
 		}
 	}
 
@@ -103,9 +103,9 @@ public class GameControl : MonoBehaviour {
 
             // Only a 0 value is overwritten, so an already unlocked next level keeps its stored
             // state.
-            int nxtlevelIndex = GameManager.Instance().GetLevelBeign(newLevelKey);
+            int nextLevelBegin = GameManager.Instance().GetLevelBeign(newLevelKey);
             //新的没开启
-            if (nxtlevelIndex == 0)
+            if (nextLevelBegin == 0)
             {
                 GameManager.Instance().SaveLevelBeign(newLevelKey, 1);
             }
@@ -138,17 +138,17 @@ public class GameControl : MonoBehaviour {
             for (int i = 0; i < quan.Length; i++)
             {
                 GameObject one = quan[i];
-                BicButton tmp = one.GetComponent<BicButton>();
-                if (!tmp.isClick)
+                BicButton spotButton = one.GetComponent<BicButton>();
+                if (!spotButton.isClick)
                 {
                     Vector3 pos = one.transform.position;
-                    GameObject particle = tmp.particlePrefb;
+                    GameObject particle = spotButton.particlePrefb;
                     GameObject.Instantiate(particle, pos, this.transform.rotation);
 
-                    AudioClip errorSound = (AudioClip)Resources.Load("Sounds/star");
-                    if (errorSound)
+                    AudioClip starSound = (AudioClip)Resources.Load("Sounds/star");
+                    if (starSound)
                     {
-                        SoundManager.PlaySFX(errorSound, false, 0f, float.MaxValue, float.MaxValue
+                        SoundManager.PlaySFX(starSound, false, 0f, float.MaxValue, float.MaxValue
                             , new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
                     }
 
@@ -172,17 +172,17 @@ public class GameControl : MonoBehaviour {
         for (int i = 0; i < quan.Length; i++)
         {
             GameObject one = quan[i];
-            BicButton tmp = one.GetComponent<BicButton>();
-            if (!tmp.isClick)
+            BicButton spotButton = one.GetComponent<BicButton>();
+            if (!spotButton.isClick)
             {
                 Vector3 pos = one.transform.position;
-                GameObject particle = tmp.particlePrefb;
+                GameObject particle = spotButton.particlePrefb;
                 GameObject.Instantiate(particle, pos, this.transform.rotation);
 
-                AudioClip errorSound = (AudioClip)Resources.Load("Sounds/star");
-                if (errorSound)
+                AudioClip starSound = (AudioClip)Resources.Load("Sounds/star");
+                if (starSound)
                 {
-                    SoundManager.PlaySFX(errorSound, false, 0f, float.MaxValue, float.MaxValue
+                    SoundManager.PlaySFX(starSound, false, 0f, float.MaxValue, float.MaxValue
                         , new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
                 }
 

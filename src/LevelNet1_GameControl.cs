@@ -71,20 +71,20 @@ public class LevelNet1_GameControl : MonoBehaviour {
         starsPos = new Transform[needCount];
         // Tally slots follow the shown stars in ascending order; for 5 objects and needCount 2,
         // starsPos holds objects 3 and 4.
-        int dd = starInitObjects.Length - needCount;
+        int starIdx = starInitObjects.Length - needCount;
         for (int i = 0; i < needCount; i++)
         {
-            starsPos[i] = starInitObjects[dd].transform;
-            dd++;
+            starsPos[i] = starInitObjects[starIdx].transform;
+            starIdx++;
         }
     }
 
 	void PlayGuiderSound()
 	{
-		AudioClip _staLevel = (AudioClip)Resources.Load("Sounds/MA/gameStart");
-		if(_staLevel)
+		AudioClip gameStartSound = (AudioClip)Resources.Load("Sounds/MA/gameStart");
+		if(gameStartSound)
 		{
-            SoundManager.PlaySFX(_staLevel, false, 0f, float.MaxValue, float.MaxValue, new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+            SoundManager.PlaySFX(gameStartSound, false, 0f, float.MaxValue, float.MaxValue, new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
 		}
 	}
 	public bool CheckGameEnd()
@@ -130,9 +130,9 @@ public class LevelNet1_GameControl : MonoBehaviour {
 			//存新的
 			string newLevelKey = GlobalVariable.gameLevel.ToString() + "_" + (GlobalVariable.current_levelId + 1);
 
-			int nxtlevelIndex = GameManager.Instance().GetLevelBeign(newLevelKey);
+			int nextLevelBegin = GameManager.Instance().GetLevelBeign(newLevelKey);
 			//新的没开启
-			if (nxtlevelIndex == 0)
+			if (nextLevelBegin == 0)
 			{
 				GameManager.Instance().SaveLevelBeign(newLevelKey, 1);
             }
@@ -166,17 +166,17 @@ public class LevelNet1_GameControl : MonoBehaviour {
             for (int i = 0; i < quanRight.Length; i++)
             {
                 GameObject one = quanRight[i];
-                BicButtonForNet tmp = one.GetComponent<BicButtonForNet>();
-                if (!tmp.isClick)
+                BicButtonForNet spotButton = one.GetComponent<BicButtonForNet>();
+                if (!spotButton.isClick)
                 {
                     Vector3 pos = one.transform.position;
-                    GameObject particle = tmp.particlePrefb;
+                    GameObject particle = spotButton.particlePrefb;
                     GameObject.Instantiate(particle, pos, this.transform.rotation);
 
-                    AudioClip errorSound = (AudioClip)Resources.Load("Sounds/star");
-                    if (errorSound)
+                    AudioClip starSound = (AudioClip)Resources.Load("Sounds/star");
+                    if (starSound)
                     {
-                        SoundManager.PlaySFX(errorSound, false, 0f, float.MaxValue, float.MaxValue
+                        SoundManager.PlaySFX(starSound, false, 0f, float.MaxValue, float.MaxValue
                             , new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
                     }
 
@@ -201,17 +201,17 @@ public class LevelNet1_GameControl : MonoBehaviour {
         for (int i = 0; i < quanRight.Length; i++)
         {
             GameObject one = quanRight[i];
-            BicButtonForNet tmp = one.GetComponent<BicButtonForNet>();
-            if (!tmp.isClick)
+            BicButtonForNet spotButton = one.GetComponent<BicButtonForNet>();
+            if (!spotButton.isClick)
             {
                 Vector3 pos = one.transform.position;
-                GameObject particle = tmp.particlePrefb;
+                GameObject particle = spotButton.particlePrefb;
                 GameObject.Instantiate(particle, pos, this.transform.rotation);
 
-                AudioClip errorSound = (AudioClip)Resources.Load("Sounds/star");
-                if (errorSound)
+                AudioClip starSound = (AudioClip)Resources.Load("Sounds/star");
+                if (starSound)
                 {
-                    SoundManager.PlaySFX(errorSound, false, 0f, float.MaxValue, float.MaxValue
+                    SoundManager.PlaySFX(starSound, false, 0f, float.MaxValue, float.MaxValue
                         , new Vector3(), (SoundManager.SongCallBack)null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
                 }
 
