@@ -51,11 +51,11 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 			{
 				try{
 					Dictionary<string, System.Object> dict = Json.Deserialize(levelsInitDataString) as Dictionary<string, System.Object>;
-					Dictionary<string, System.Object> level1 = dict[GlobalVariable.gameLevel.ToString()] as Dictionary<string, System.Object>;
-					Dictionary<string, System.Object> levelX = level1[levelName] as Dictionary<string, System.Object>;
+					Dictionary<string, System.Object> levelGroup = dict[GlobalVariable.gameLevel.ToString()] as Dictionary<string, System.Object>;
+					Dictionary<string, System.Object> levelItem = levelGroup[levelName] as Dictionary<string, System.Object>;
 
-					crc = levelX["CRC"].ToString();
-					level_version = levelX["Ver"].ToString();
+					crc = levelItem["CRC"].ToString();
+					level_version = levelItem["Ver"].ToString();
 
 					string web_prex = dict["web_prex"] as string;
 					string web_app = dict["web_app"] as string;
@@ -191,17 +191,17 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 		int.TryParse(level_version, out iVersion);
 		
 		if(iCrc >0 ){
-			using (WWW WWW1 = WWW.LoadFromCacheOrDownload(downloadDataUrl, iVersion,iCrc))
+			using (WWW www = WWW.LoadFromCacheOrDownload(downloadDataUrl, iVersion,iCrc))
 			{
-				while (!WWW1.isDone){
-					LoadingProcess(WWW1.progress);
-					currentDownloadProgress = WWW1.progress;
+				while (!www.isDone){
+					LoadingProcess(www.progress);
+					currentDownloadProgress = www.progress;
 					Debug.Log("== currentDownloadProgress:" + currentDownloadProgress.ToString());
 					yield return null;
 				}
 				
-				if(WWW1.error != null){
-					Debug.Log("WWW download had an error:" + WWW1.error);
+				if(www.error != null){
+					Debug.Log("WWW download had an error:" + www.error);
 					
 					string filename= levelName.ToLower() + "." + level_version;
 					string bundleUrl = "file://" + System.IO.Path.Combine(Application.streamingAssetsPath,filename);
@@ -217,7 +217,7 @@ public class SceneLoadNetDataControl : MonoBehaviour {
 						Debug.Log("load local bundle2: "+ bundleUrl);
 					}
 				}else{
-					AssetBundle assetBundle = WWW1.assetBundle;
+					AssetBundle assetBundle = www.assetBundle;
 					CreateScenesObjects(assetBundle);
 					
 					

@@ -61,11 +61,11 @@ public class TestNetDownding : MonoBehaviour {
 		}
 
 		if(iCrc >0 ){
-			using (WWW WWW1 = WWW.LoadFromCacheOrDownload(downloadDataUrl, 6))
+			using (WWW www = WWW.LoadFromCacheOrDownload(downloadDataUrl, 6))
 			{
-				while (!WWW1.isDone){
-					LoadingProcess(WWW1.progress);
-					Debug.Log(string.Format("Downloaded {0:P1}", WWW1.progress));
+				while (!www.isDone){
+					LoadingProcess(www.progress);
+					Debug.Log(string.Format("Downloaded {0:P1}", www.progress));
 					yield return null;
 				}
 			}
