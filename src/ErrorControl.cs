@@ -6,7 +6,6 @@ using UnityEngine;
 public class ErrorControl : MonoBehaviour {
 	public GameObject errorIcon;
 	public Camera camera;
-	AudioClip errorSound;
 
     GameControl gameControl;
 	// Use this for initialization

@@ -7,7 +7,6 @@ using UnityEngine;
 public class ErrorControlForNet : MonoBehaviour {
 	public GameObject errorIcon;
 	public Camera camera;
-	AudioClip errorSound;
 
     LevelNet1_GameControl gameControl;
 	// Use this for initialization
