@@ -200,9 +200,10 @@ namespace UnityEngine
 				int n = stream.Read(chunk, 0, chunk.Length);
 				if (n == 0)
 				{
+					byte[] data = received.ToArray();
 					Directory.CreateDirectory(Path.GetDirectoryName(cacheFile));
-					System.IO.File.WriteAllBytes(cacheFile, received.ToArray());
-					Finish(received.ToArray());
+					System.IO.File.WriteAllBytes(cacheFile, data);
+					Finish(data);
 					return;
 				}
 				received.Write(chunk, 0, n);
